@@ -1,0 +1,31 @@
+using System.Runtime.InteropServices;
+
+ namespace WGLAV5 {
+
+	/// <summary>
+	/// Win32 functions called directly from user32 and kernel32; the security attribute skips the
+	/// per-call permission check.
+	/// </summary>
+	public class USER  {
+		 
+		//***********************************************************************
+		[DllImport ("user32", SetLastError = true)]
+		[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
+		public static extern int MessageBox 			(System.IntPtr IntPtr_HWND, 
+													string text, 
+													string caption, 
+													uint type);
+		/// <summary>
+		/// Type flag that shows only an OK button.
+		/// </summary>
+		public const uint MB_OK                 = 0x00;
+		//***********************************************************************
+		[DllImport ("user32", SetLastError = true)]
+		[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
+		public static extern System.IntPtr GetDC 			(System.IntPtr IntPtr_HWND);
+		//***********************************************************************
+		[DllImport ("kernel32", SetLastError = true)]
+		[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
+		public static extern uint GetLastError  ();
+	}  // USER
+} // WGLAV5
