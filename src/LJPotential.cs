@@ -56,21 +56,21 @@ namespace Nano_Visualizer
 			hardSphereRadius = Convert.ToDouble(hardSphereRadiusStr);
 
 			if (realWorldSampleWidthUnitStr.StartsWith("nm"))
-				realWorldSampleWidth /= oneNanometre;
+				realWorldSampleWidth *= oneNanometre;
 			else if (realWorldSampleWidthUnitStr.StartsWith("A"))
-				realWorldSampleWidth /= oneAngstrom;
+				realWorldSampleWidth *= oneAngstrom;
 
 			if (realWorldTipWidthUnitStr.StartsWith("nm"))
-				realWorldTipWidth /= oneNanometre;
+				realWorldTipWidth *= oneNanometre;
 			else if (realWorldTipWidthUnitStr.StartsWith("A"))
-				realWorldTipWidth /= oneAngstrom;
+				realWorldTipWidth *= oneAngstrom;
 
 			if (hardSphereRadiusUnitStr.StartsWith("m"))
 				sigma = hardSphereRadius;
 			if (hardSphereRadiusUnitStr.StartsWith("nm"))
-				sigma = hardSphereRadius / oneNanometre;
+				sigma = hardSphereRadius * oneNanometre;
 			if (hardSphereRadiusUnitStr.StartsWith("A"))
-				sigma = hardSphereRadius / oneAngstrom;
+				sigma = hardSphereRadius * oneAngstrom;
 
 			atomWidth = sigma * 2;
 
@@ -78,18 +78,18 @@ namespace Nano_Visualizer
 			if (wellDepthUnitStr.StartsWith("J"))
 				epsillon = wellDepth;
 			if (wellDepthUnitStr.StartsWith("kcal "))
-				epsillon = wellDepth / kcalTOjoules;
+				epsillon = wellDepth * kcalTOjoules;
 			if (wellDepthUnitStr.StartsWith("erg"))
 				epsillon = wellDepth / ergTOjoules;
 			if (wellDepthUnitStr.StartsWith("eV"))
-				epsillon = wellDepth / eVTOjoules;
+				epsillon = wellDepth * eVTOjoules;
 			// This must run after atomWidth and the sample width are set above. The multiplier is
 			// (sampleWidth/atomWidth)^2 * layers / 6.02e23. For example, a ratio of 100 with 3
 			// layers gives 30000 / 6.02e23, about 4.98e-20.
 			if (wellDepthUnitStr.StartsWith("kcal/mol"))
 			{
-				//convert the well depth to plain kcals
-				double WDInkcals		= wellDepth / kcalTOjoules;
+				//convert the well depth from kcals to joules
+				double WDInkcals		= wellDepth * kcalTOjoules;
 				double avogadroConstant = 6.02e23;
 				double numberOfAtoms	= Math.Pow(realWorldSampleWidth / atomWidth, 2);
 				double tipWithLayers	= numberOfAtoms * atomLayersIncluded;
@@ -194,7 +194,11 @@ namespace Nano_Visualizer
 			
 			forceInNewtons = F(radius);
 
-			double zRatio = zd / (xd + yd + zd);
+			// A pair at zero separation is one point and adds nothing.
+			if (radius == 0)
+				return 0;
+
+			double zRatio = zd / radius;
 
 			return forceInNewtons * zRatio;
 		}

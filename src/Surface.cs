@@ -144,39 +144,39 @@ namespace Nano_Visualizer
                 for (x = 0; x < datasetWidth - 1; ++x)
                 {
                     // upper left triangle
-                    iFaceIndex[gridcount, 0] = datasetHeight * y + x;
-                    iFaceIndex[gridcount, 1] = datasetHeight * y + (x + 1);
-                    iFaceIndex[gridcount, 2] = datasetHeight * (y + 1) + x;
+                    iFaceIndex[gridcount, 0] = datasetWidth * y + x;
+                    iFaceIndex[gridcount, 1] = datasetWidth * y + (x + 1);
+                    iFaceIndex[gridcount, 2] = datasetWidth * (y + 1) + x;
                     // upper left triangle, duplicate for different shading at triangles edges
-                    iFaceIndex[gridcount, 3] = datasetHeight * y + x;
-                    iFaceIndex[gridcount, 4] = datasetHeight * y + (x + 1);
-                    iFaceIndex[gridcount, 5] = datasetHeight * (y + 1) + x;
+                    iFaceIndex[gridcount, 3] = datasetWidth * y + x;
+                    iFaceIndex[gridcount, 4] = datasetWidth * y + (x + 1);
+                    iFaceIndex[gridcount, 5] = datasetWidth * (y + 1) + x;
 
-                    iFaceIndexFlat[6 * gridcount + 0] = datasetHeight * y + x;
-                    iFaceIndexFlat[6 * gridcount + 1] = datasetHeight * y + (x + 1);
-                    iFaceIndexFlat[6 * gridcount + 2] = datasetHeight * (y + 1) + x;
+                    iFaceIndexFlat[6 * gridcount + 0] = datasetWidth * y + x;
+                    iFaceIndexFlat[6 * gridcount + 1] = datasetWidth * y + (x + 1);
+                    iFaceIndexFlat[6 * gridcount + 2] = datasetWidth * (y + 1) + x;
                     // upper left triangle, duplicate for different shading at triangles edges
-                    iFaceIndexFlat[6 * gridcount + 3] = datasetHeight * y + x;
-                    iFaceIndexFlat[6 * gridcount + 4] = datasetHeight * y + (x + 1);
-                    iFaceIndexFlat[6 * gridcount + 5] = datasetHeight * (y + 1) + x;
+                    iFaceIndexFlat[6 * gridcount + 3] = datasetWidth * y + x;
+                    iFaceIndexFlat[6 * gridcount + 4] = datasetWidth * y + (x + 1);
+                    iFaceIndexFlat[6 * gridcount + 5] = datasetWidth * (y + 1) + x;
                     gridcount++;
 
                     // lower right triangle
-                    iFaceIndex[gridcount, 0] = datasetHeight * (y + 1) + (x + 1);
-                    iFaceIndex[gridcount, 1] = datasetHeight * (y + 1) + x;
-                    iFaceIndex[gridcount, 2] = datasetHeight * y + (x + 1);
+                    iFaceIndex[gridcount, 0] = datasetWidth * (y + 1) + (x + 1);
+                    iFaceIndex[gridcount, 1] = datasetWidth * (y + 1) + x;
+                    iFaceIndex[gridcount, 2] = datasetWidth * y + (x + 1);
                     // lower right triangle, duplicate for different shading at triangles edges
-                    iFaceIndex[gridcount, 3] = datasetHeight * (y + 1) + (x + 1);
-                    iFaceIndex[gridcount, 4] = datasetHeight * (y + 1) + x;
-                    iFaceIndex[gridcount, 5] = datasetHeight * y + (x + 1);
+                    iFaceIndex[gridcount, 3] = datasetWidth * (y + 1) + (x + 1);
+                    iFaceIndex[gridcount, 4] = datasetWidth * (y + 1) + x;
+                    iFaceIndex[gridcount, 5] = datasetWidth * y + (x + 1);
 
-                    iFaceIndexFlat[6 * gridcount + 0] = datasetHeight * (y + 1) + (x + 1);
-                    iFaceIndexFlat[6 * gridcount + 1] = datasetHeight * (y + 1) + x;
-                    iFaceIndexFlat[6 * gridcount + 2] = datasetHeight * y + (x + 1);
+                    iFaceIndexFlat[6 * gridcount + 0] = datasetWidth * (y + 1) + (x + 1);
+                    iFaceIndexFlat[6 * gridcount + 1] = datasetWidth * (y + 1) + x;
+                    iFaceIndexFlat[6 * gridcount + 2] = datasetWidth * y + (x + 1);
                     // lower right triangle, duplicate for different shading at triangles edges
-                    iFaceIndexFlat[6 * gridcount + 3] = datasetHeight * (y + 1) + (x + 1);
-                    iFaceIndexFlat[6 * gridcount + 4] = datasetHeight * (y + 1) + x;
-                    iFaceIndexFlat[6 * gridcount + 5] = datasetHeight * y + (x + 1);
+                    iFaceIndexFlat[6 * gridcount + 3] = datasetWidth * (y + 1) + (x + 1);
+                    iFaceIndexFlat[6 * gridcount + 4] = datasetWidth * (y + 1) + x;
+                    iFaceIndexFlat[6 * gridcount + 5] = datasetWidth * y + (x + 1);
 
                     gridcount++;
                 }
@@ -560,7 +560,8 @@ namespace Nano_Visualizer
             {
                 for (i = 0; i < datasetWidth; i++)
                 {
-                    this.surfaceArrayScaled[i, j] = (this.surfaceArray[i, j] - min) / range;
+                    // A flat surface has no range, and all its scaled heights are 0.
+                    this.surfaceArrayScaled[i, j] = (range == 0) ? 0 : (this.surfaceArray[i, j] - min) / range;
                 }
             }
         }
