@@ -45,10 +45,8 @@ namespace Nano_Visualizer {
 			// The background is never erased, so the renderer must fill the whole window. It is
 			// given the outer Size, not ClientSize.
 			view3D.OnPaint (this.Handle, Size.Width, Size.Height);
-			// Sleeping and then invalidating makes each paint schedule the next. This gives a
-			// continuous redraw loop capped near 100 frames per second.
-			System.Threading.Thread.Sleep(10);
-			this.Invalidate(false);
+			// The redraw timer started on load schedules the next paint. Invalidating from here
+			// instead would keep Mono painting this window alone, never its menu or other windows.
 	}
 
 		protected override void OnKeyDown (KeyEventArgs e) {
@@ -115,7 +113,11 @@ namespace Nano_Visualizer {
 			isMouseDown = false;
 		}
 		void FormOpenGLLoad(object sender, System.EventArgs e) {
-
+			// A continuous redraw loop capped near 100 frames per second.
+			System.Windows.Forms.Timer redraw = new System.Windows.Forms.Timer();
+			redraw.Interval = 10;
+			redraw.Tick += delegate { if (IsDisposed) redraw.Dispose(); else Invalidate(false); };
+			redraw.Start();
 		}
 		void MenuItem1Click(object sender, System.EventArgs e)
 		{

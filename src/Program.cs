@@ -539,15 +539,17 @@ namespace Nano_Visualizer
 		{
 			if (outputSurface != null) {
 				// The image is rebuilt from the surface bitmap on every paint, so tool graphics
-				// never pile up from one repaint to the next.
-				picOutput.Image = outputSurface.getBitmap();
+				// never pile up from one repaint to the next. It is drawn rather than set as
+				// picOutput.Image, which would invalidate the picture and repaint it endlessly.
+				Image image = outputSurface.getBitmap();
 				for (int i=0; i<chkListTools.Items.Count; i++) {
 					if (chkListTools.GetItemCheckState(i) == CheckState.Checked) {
 						// Checked tools are drawn in list order, each one onto the result of the
 						// previous one, so later tools appear on top.
-						picOutput.Image = toolManager.getTool(i).applyGraphic(picOutput.Image);
+						image = toolManager.getTool(i).applyGraphic(image);
 					}
 				}
+				e.Graphics.DrawImage(image, 0, 0);
 			}
 		}
 		

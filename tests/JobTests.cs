@@ -230,7 +230,6 @@ public class JobTests {
         Ui.Get<CheckedListBox>(form, "chkListTools").SetItemChecked(0, true);
         Ui.Call(form, "PicOutputMouseDown", form, Ui.Mouse(2, 8));
         Ui.Call(form, "PicOutputMouseUp", form, Ui.Mouse(12, 8));
-        Ui.Get<PictureBox>(form, "picOutput").Refresh();
         string hidden = Ui.TempFile(".png"), shown = Ui.TempFile(".png");
         Ui.Dialogs(() => Ui.Call(form, "ButExportImageClick", hide, EventArgs.Empty), hidden);
         Ui.Dialogs(() => Ui.Call(form, "ButExportImageClick", show, EventArgs.Empty), shown);
@@ -272,9 +271,9 @@ public class JobTests {
         // Heights: (1, 1) is 2 and (4, 5) is 0.
         Assert.Equal("Start: (1, 1)\nEnd: (4, 5)\nLength: 5 pixels\n\nStart height: 2\nEnd height: 0\nHeight difference: -2\n",
             Ui.Get<Label>(form, "lblToolInfo").Text);
-        PictureBox output = Ui.Get<PictureBox>(form, "picOutput");
-        output.Refresh();
-        Assert.Equal(Color.Red.ToArgb(), ((Bitmap)output.Image).GetPixel(1, 1).ToArgb());
+        Bitmap painted = new Bitmap(8, 8);
+        Ui.Call(form, "PicOutputPaint", form, new PaintEventArgs(Graphics.FromImage(painted), new Rectangle(0, 0, 8, 8)));
+        Assert.Equal(Color.Red.ToArgb(), painted.GetPixel(1, 1).ToArgb());
         Assert.NotEqual(Color.Red.ToArgb(), Output(form).getBitmap().GetPixel(1, 1).ToArgb());
         form.Close();
     }
