@@ -75,10 +75,7 @@ static class Ui {
         return messages;
     }
 
-    /// <summary>
-    /// Paints a form as its paint message would. Pumping messages instead would not return while
-    /// a paint handler keeps invalidating, as the 3D view and the output picture do.
-    /// </summary>
+    /// <summary>Paints a form now, as its paint message would.</summary>
     public static void Paint(Form form) {
         Call(form, "OnPaint", new PaintEventArgs(Graphics.FromImage(new Bitmap(1, 1)), form.ClientRectangle));
     }
