@@ -8,6 +8,17 @@ namespace Nano_Visualizer {
         /// </summary>
         public ProgressBar progressBar;
 
+        /// <summary>
+        /// apply runs on the main form's filter thread, so the progress bar is changed on the
+        /// thread that owns it.
+        /// </summary>
+        protected void changeProgressBar(MethodInvoker change) {
+            if (progressBar.InvokeRequired)
+                progressBar.Invoke(change);
+            else
+                change();
+        }
+
         public abstract string getName();
         public abstract Surface apply(Surface surface);
         /// <summary>

@@ -52,8 +52,8 @@ namespace Nano_Visualizer {
             int yItteratorStarter = (int)(tip.height() / 2);
 
             // Loops use a strict bound, so windows run from 0 to size minus tip size minus one; if
-            // the tip is no smaller than the image, no cell is computed.
-            progressBar.Maximum = perfect.height() - tip.height();
+            // the tip is no smaller than the image, no cell is computed and Maximum is 0.
+            changeProgressBar(delegate { progressBar.Maximum = System.Math.Max(0, perfect.height() - tip.height()); });
             for (y = 0; y < perfect.height() - tip.height(); y++) {
                 for (x = 0; x < perfect.width() - tip.width(); x++) {
                     // A tip-sized window of the input, with top-left corner at (x, y).
@@ -67,7 +67,7 @@ namespace Nano_Visualizer {
                     output.surfaceArray[x + xItteratorStarter, y + yItteratorStarter] = localWithMultiplication.integrateSurfaceArray();
                 }
                 // Value ends at one less than Maximum, which must be set before the loop.
-                progressBar.Value = y;
+                changeProgressBar(delegate { progressBar.Value = y; });
             }
 
             output.recalculateBitmapFromSurfaceArray();

@@ -84,7 +84,8 @@ namespace Nano_Visualizer {
             int arrayOffsetX=(int)(tip.width()/2);
             int arrayOffsetY=(int)(tip.height()/2);
 
-            progressBar.Maximum=perfect.height()-tip.height();
+            // A tip taller than the image leaves no windows, and Maximum is 0.
+            changeProgressBar(delegate { progressBar.Maximum=System.Math.Max(0,perfect.height()-tip.height()); });
             // Windows only cover positions where the whole tip fits, so a border about one tip
             // wide stays at its initial value.
             for (y=0; y<perfect.height()-tip.height(); y++) {
@@ -98,7 +99,7 @@ namespace Nano_Visualizer {
                     // Each output cell holds the z component of the tip-sample force.
                     output.surfaceArray[x+arrayOffsetX,y+arrayOffsetY]=lj.zComponentOfForce_TipSample(local,tip);
                 }
-                progressBar.Value=y;
+                changeProgressBar(delegate { progressBar.Value=y; });
             }
 
             output.recalculateBitmapFromSurfaceArray();

@@ -116,20 +116,19 @@ namespace Nano_Visualizer
 		#endregion
 
 		/// <summary>
-		/// The tip is kept only when the load reports success. Otherwise tip becomes null, and
-		/// Apply then passes null to the filter.
+		/// The new tip replaces the shown one only when the load reports success. Otherwise the
+		/// previous tip stays, and Apply passes that one to the filter.
 		/// </summary>
 		private void picTip_Click(object sender, System.EventArgs e)
 		{
-			tip = new Surface();
+			Surface newTip = new Surface();
 
-			if (tip.loadFromFileOpenDialog())
+			if (newTip.loadFromFileOpenDialog())
 			{
+				tip = newTip;
 				this.lblTipInfo.Text = tip.getInfo();
 				tip.updatePicBox(this.picTip);
 			}
-			else
-				tip = null;
 		}
 
 		/// <summary>

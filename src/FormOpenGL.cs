@@ -42,9 +42,9 @@ namespace Nano_Visualizer {
 
 	//___________________________________________________________________________
 	protected override void OnPaint(PaintEventArgs e) {
-			// The background is never erased, so the renderer must fill the whole window. It is
-			// given the outer Size, not ClientSize.
-			view3D.OnPaint (this.Handle, Size.Width, Size.Height);
+			// The background is never erased, so the renderer must fill the whole client area,
+			// which is all it draws on.
+			view3D.OnPaint (this.Handle, ClientSize.Width, ClientSize.Height);
 			// The redraw timer started on load schedules the next paint. Invalidating from here
 			// instead would keep Mono painting this window alone, never its menu or other windows.
 	}

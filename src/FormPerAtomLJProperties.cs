@@ -326,13 +326,16 @@ namespace Nano_Visualizer
 		#endregion
 
 		/// <summary>
-		/// A new Surface replaces tip whatever loadFromFileOpenDialog returns, and the label and
-		/// picture are refreshed from it either way.
+		/// A new Surface replaces tip only when loadFromFileOpenDialog reports success, and the
+		/// label and picture are then refreshed from it. A cancelled or failed load keeps the
+		/// previous tip.
 		/// </summary>
 		private void picTip_Click(object sender, System.EventArgs e)
 		{
-			tip = new Surface();
-			tip.loadFromFileOpenDialog();
+			Surface newTip = new Surface();
+			if (!newTip.loadFromFileOpenDialog())
+				return;
+			tip = newTip;
 
 			this.lblTipInfo.Text = tip.getInfo();
 			tip.updatePicBox(this.picTip);

@@ -205,8 +205,9 @@ namespace Nano_Visualizer
 
 		private double F(double radius)
 		{
-			// The value is zero at r = sigma and -epsillon at r = 2^(1/6) * sigma.
-			return 4 * epsillon * (Math.Pow(sigma / radius, 12) - Math.Pow(sigma / radius, 6));
+			// The force is -dV/dr of the potential 4 * epsillon * ((sigma/r)^12 - (sigma/r)^6): zero
+			// at r = 2^(1/6) * sigma, where the potential is lowest, repulsive (positive) closer in.
+			return 24 * epsillon / radius * (2 * Math.Pow(sigma / radius, 12) - Math.Pow(sigma / radius, 6));
 		}
 	}
 }

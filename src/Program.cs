@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -366,8 +367,11 @@ namespace Nano_Visualizer
 				perfect = null;
 			}
 		
-			// The displayed output belonged to the previous input, so it is cleared.
+			// The displayed output belonged to the previous input, so it is cleared, and the
+			// current tool no longer measures it.
 			picOutput.Image = null;
+			outputSurface = null;
+			curTool.setSurface(outputSurface);
 		}
 
 		private void butRunFilter_Click(object sender, System.EventArgs e)
@@ -392,6 +396,14 @@ namespace Nano_Visualizer
 				return;
 			}
 
+			// A stopped run is only paused. It is ended here, so that it never goes on beside the
+			// new run on the same filter.
+			if (filterThread != null && (filterThread.ThreadState & ThreadState.Suspended) != 0)
+			{
+				filterThread.Resume();
+				filterThread.Abort();
+			}
+
 			// Start our thread. The thread handles running the filter etc.
 			// We do this as a thread to allow the user to click 'Stop'.
 			filterThread = new Thread(new ThreadStart(this.runFilterThread));
@@ -403,41 +415,49 @@ namespace Nano_Visualizer
 		
 		private void runFilterThread()
 		// Thread to run the filter.
+		// The controls and the output belong to the form's thread, so this thread changes them
+		// through Invoke.
 		{
-			// Disable/enable relevant controls
-			butRunFilter.Enabled = false;
-			butStopFilter.Enabled = true;
+			this.Invoke((MethodInvoker)delegate {
+				// Disable/enable relevant controls
+				butRunFilter.Enabled = false;
+				butStopFilter.Enabled = true;
 
-			// Close 3D OpenGL Surface view if it's open
-			if (formOpenGL != null)
-				formOpenGL.Close();
-			// Any open 3D view shows the previous output, so it is closed before a new result is
-			// produced.
-			formOpenGL = null;
-			picOutput.Image = null;
+				// Close 3D OpenGL Surface view if it's open
+				if (formOpenGL != null)
+					formOpenGL.Close();
+				// Any open 3D view shows the previous output, so it is closed before a new result is
+				// produced.
+				formOpenGL = null;
+				picOutput.Image = null;
+			});
 
 			// Apply the filter.
 			Surface newSurface = new Surface();
-			progressBar1.Value = 0;
+			this.Invoke((MethodInvoker)delegate { progressBar1.Value = 0; });
 			// The filter receives the form's progress bar and advances it itself during apply.
 			filter.progressBar = progressBar1;
 			// The loaded surface is only read here; the result is a new Surface that replaces the
 			// previous output.
 			newSurface = filter.apply(perfect);
 
-			// Output on screen.
-			newSurface.updatePicBox(picOutput);
-			outputSurface = newSurface;
+			this.Invoke((MethodInvoker)delegate {
+				// Output on screen.
+				newSurface.updatePicBox(picOutput);
+				outputSurface = newSurface;
+				// The current tool measures the new output.
+				curTool.setSurface(outputSurface);
 
-			// Reset progress bar
-			progressBar1.Value = 0;
-			// Maximum is set back to 100 because the filter may have changed it for its own step
-			// count.
-			progressBar1.Maximum = 100;
+				// Reset progress bar
+				progressBar1.Value = 0;
+				// Maximum is set back to 100 because the filter may have changed it for its own step
+				// count.
+				progressBar1.Maximum = 100;
 			
-			// Disable/enable relevant controls
-			butStopFilter.Enabled = false;
-			butRunFilter.Enabled = true;
+				// Disable/enable relevant controls
+				butStopFilter.Enabled = false;
+				butRunFilter.Enabled = true;
+			});
 		}
 
 		private void butFilterProperties_Click(object sender, System.EventArgs e)
@@ -580,9 +600,13 @@ namespace Nano_Visualizer
 			{
 				// Both export buttons share this handler; the sender decides whether tool overlays
 				// are included.
+				// The type chosen in the dialog, in the order of its filter; "All files" writes PNG.
+				ImageFormat[] formats = { ImageFormat.Bmp, ImageFormat.Emf, ImageFormat.Exif, ImageFormat.Gif,
+					ImageFormat.Jpeg, ImageFormat.Png, ImageFormat.Tiff, ImageFormat.Wmf, ImageFormat.Png };
+				ImageFormat format = formats[saveFile1.FilterIndex - 1];
 				if (sender.Equals(butExportImageHideTools))
 				{
-					outputSurface.getBitmap().Save(saveFile1.FileName);
+					outputSurface.getBitmap().Save(saveFile1.FileName, format);
 				}
 				else
 				{
@@ -592,7 +616,7 @@ namespace Nano_Visualizer
 							saveImage = toolManager.getTool(i).applyGraphic(saveImage);
 						}
 					}
-					saveImage.Save(saveFile1.FileName);
+					saveImage.Save(saveFile1.FileName, format);
 				}
 			}
 		}
@@ -632,7 +656,9 @@ namespace Nano_Visualizer
 							// per row, values separated by spaces with a trailing space, and lines
 							// ending in "\n" only. A 3x2 surface gives two lines of three values
 							// each.
-							writer.Write(outputSurface.surfaceArray[j, i]);
+							// Numbers are written with a decimal point whatever the locale, as
+							// the SDS loader reads them.
+							writer.Write(outputSurface.surfaceArray[j, i].ToString(System.Globalization.CultureInfo.InvariantCulture));
 							writer.Write(" ");
 						}
 						writer.Write("\n");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -620,7 +621,8 @@ namespace Nano_Visualizer
                     this.surfaceArray[x, y] = (double)d3;
                 }
             }
-
+            // Releases the file and the bitmap's memory.
+            i.Dispose();
         }
 
         /// <summary>
@@ -640,8 +642,8 @@ namespace Nano_Visualizer
             while ((s = sr.ReadLine()) != null)
             {
                 // The first pass only counts lines. The width is taken from the last line's value
-                // count, so every line must hold that many values.
-                sarr = s.Trim().Split(" ".ToCharArray());
+                // count, so every line must hold that many values. Runs of spaces separate as one.
+                sarr = s.Trim().Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                 line_counter++;
             }
             sr.Close();
@@ -660,21 +662,28 @@ namespace Nano_Visualizer
             this.surfaceFrequencyArray = new double[datasetWidth, datasetHeight];
 
 
-            while ((s = sr.ReadLine()) != null)
+            try
             {
-                sarr = s.Trim().Split(" ".ToCharArray());
-                //for every column in the current line, start adding to surface_array[column, line]
-                int ptr;
-                for (ptr = 0; ptr < sarr.Length; ptr++)
+                while ((s = sr.ReadLine()) != null)
                 {
-                    double d = Convert.ToDouble(sarr[ptr]);
-                    // Columns of the file become x and lines become y, matching the [x, y] layout
-                    // used for images.
-                    this.surfaceArray[ptr, line_counter] = (double)d;
+                    sarr = s.Trim().Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    //for every column in the current line, start adding to surface_array[column, line]
+                    int ptr;
+                    for (ptr = 0; ptr < sarr.Length; ptr++)
+                    {
+                        // The file's numbers use a point for decimals, whatever the user's locale.
+                        double d = Convert.ToDouble(sarr[ptr], CultureInfo.InvariantCulture);
+                        // Columns of the file become x and lines become y, matching the [x, y] layout
+                        // used for images.
+                        this.surfaceArray[ptr, line_counter] = (double)d;
+                    }
+                    line_counter++;
                 }
-                line_counter++;
             }
-            sr.Close();
+            finally
+            {
+                sr.Close();
+            }
         }
     }
 }

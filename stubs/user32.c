@@ -1,6 +1,5 @@
-/* Stand-in for the Win32 user32 and kernel32 calls that WGLAV5.USER makes, for Mono on Linux.
- * The build compiles it into libuser32.so and libkernel32.so beside the exe. */
-#include <errno.h>
+/* Stand-in for the Win32 user32 calls that WGLAV5.USER makes, for Mono on Linux.
+ * The build compiles it into libuser32.so beside the exe. */
 #include <stdio.h>
 
 /* A window is its own device context here: the GL stand-ins draw on the X window itself. */
@@ -11,5 +10,3 @@ int MessageBox(void *hwnd, const char *text, const char *caption, unsigned int t
 	fprintf(stderr, "%s: %s\n", caption, text);
 	return 1;
 }
-
-unsigned int GetLastError(void) { return errno; }

@@ -52,6 +52,13 @@ public class FaultTests {
         AssertClose(inJoules, run((1e-21 / 4184).ToString("R"), "kcal (Kilocalories)"));
         AssertClose(inJoules, run((1e-21 / 1.60217646e-19).ToString("R"), "eV (Electron volts)"));
         AssertClose(inJoules, run((1e-21 * 1e7).ToString("R"), "erg (1.0e10-7 joules)"));
+        // A force, -dV/dr, halves when every length doubles; the potential would not change.
+        lj.storeLJValues_NoProcess("1e-21", "J", "2e-9", "m", "1e-8", "m", "1e-8", "m", "2");
+        double[,] twiceAsLong = lj.apply(sample).surfaceArray;
+        for (int x = 0; x < 8; x++)
+            for (int y = 0; y < 8; y++)
+                twiceAsLong[x, y] *= 2;
+        AssertClose(inJoules, twiceAsLong);
         // kcal/mol is spread over (sample width / atom width)^2 * layers / 6.02e23 interactions.
         AssertClose(inJoules, run((1e-21 / 4184 / (2.5 * 2.5 * 2 / 6.02e23)).ToString("R"), "kcal/mol (Kilocalories per mole)"));
     }

@@ -56,9 +56,12 @@ public class JobTests {
         Assert.Same(input.getBitmap(), Ui.Get<PictureBox>(form, "picPerfect").Image);
         Assert.Contains("Width:  3\nHeight: 2", Ui.Get<Label>(form, "lblPerfectInfo").Text);
 
+        // Runs of spaces separate as one, and the decimal point holds in a comma locale.
+        Ui.InCulture("de-DE", () => Ui.Dialogs(() => Ui.Click(form, "lblPerfectInfo_Click"), Ui.TempFile(".sds", "1  2 3\n4.5 5   -6\n")));
+        input = Ui.Get<Surface>(form, "perfect");
+        Assert.Equal(new double[,] { { 1, 4.5 }, { 2, 5 }, { 3, -6 } }, input.surfaceArray);
         Ui.Dialogs(() => Ui.Click(form, "lblPerfectInfo_Click"), Ui.TempFile(".sds", "1 2 3\n4 5 -6\n"));
         input = Ui.Get<Surface>(form, "perfect");
-        Assert.Equal(new double[,] { { 1, 4 }, { 2, 5 }, { 3, -6 } }, input.surfaceArray);
         Assert.Contains("Depth: 11\n\nMinimum Value: -6\nMaximum Value: 5", Ui.Get<Label>(form, "lblPerfectInfo").Text);
 
         Ui.Dialogs(() => Ui.Click(form, "picPerfect_Click"), (string)null);
@@ -84,6 +87,10 @@ public class JobTests {
         Ui.Click(form, "butFilterProperties_Click");
         dialog = Application.OpenForms.OfType<FormDCTProperties>().Single(d => d.Visible);
         Assert.Contains("Width:  3", Ui.Get<Label>(dialog, "lblTipInfo").Text);
+        Surface tip = dct.getTip();
+        Ui.Dialogs(() => Ui.Click(dialog, "picTip_Click"), (string)null);
+        Ui.Get<Button>(dialog, "butOK").PerformClick();
+        Assert.Same(tip, dct.getTip());
         dialog.Close();
         form.Close();
     }
@@ -105,11 +112,13 @@ public class JobTests {
         Ui.Get<TextBox>(dialog, "txtRealWorldSampleWidth").Text = "5";
         Ui.Get<ComboBox>(dialog, "cmbRealWorldSampleWidthUnit").SelectedIndex = 1;
         Ui.Get<TextBox>(dialog, "txtAtomLayersIncluded").Text = "1";
+        Ui.Dialogs(() => Ui.Click(dialog, "picTip_Click"), (string)null);
         Ui.Get<Button>(dialog, "butOK").PerformClick();
         Ui.Run(form, 6);
         double[,] inOtherUnits = Output(form).surfaceArray;
 
         FilterPerAtomLJ lj = (FilterPerAtomLJ)Ui.Get<FManager>(form, "filterManager").getFilter(6);
+        Assert.Equal(3, lj.getTip().width());
         lj.storeLJValues_NoProcess("1e-21", "J", "1e-9", "m", "5e-9", "m", "5e-9", "m", "1");
         Ui.Run(form, 6);
         FaultTests.AssertClose(Output(form).surfaceArray, inOtherUnits);
@@ -131,6 +140,8 @@ public class JobTests {
         ((FilterPerAtomLJ)filters.getFilter(6)).setTip(tip);
         ((FilterPerAtomLJ)filters.getFilter(6)).storeLJValues_NoProcess("1e-21", "J", "1e-9", "m", "5e-9", "m", "5e-9", "m", "1");
         Func<int, Surface> run = i => { Assert.Empty(Ui.Run(form, i)); return Output(form); };
+        List<Thread> changers = new List<Thread>();
+        Ui.Get<Button>(form, "butRunFilter").EnabledChanged += delegate { changers.Add(Thread.CurrentThread); };
 
         Assert.Equal(bitmap.GetPixel(3, 3), run(0).getBitmap().GetPixel(1, 1));
         Bitmap rotated = run(1).getBitmap();
@@ -152,6 +163,8 @@ public class JobTests {
         Assert.Equal(input.surfaceArray, run(5).surfaceArray);
         Assert.True(run(6).has3DData());
         Assert.Equal(bitmap.GetPixel(2, 5), run(7).getBitmap().GetPixel(2, 0));
+        Assert.Equal(16, changers.Count);
+        Assert.All(changers, t => Assert.Same(Thread.CurrentThread, t));
         form.Close();
     }
 
@@ -165,14 +178,19 @@ public class JobTests {
         Ui.Click(form, "butRunFilter_Click");
         ProgressBar progress = Ui.Get<ProgressBar>(form, "progressBar1");
         while (progress.Value == 0)
-            Thread.Sleep(10);
+            Application.DoEvents();
         Ui.Click(form, "butStopFilter_Click");
         Assert.Equal(0, progress.Value);
         Assert.Equal(100, progress.Maximum);
         Assert.True(Ui.Get<Button>(form, "butRunFilter").Enabled);
         Assert.False(Ui.Get<Button>(form, "butStopFilter").Enabled);
         Thread.Sleep(100);
-        Assert.True((Ui.Get<Thread>(form, "filterThread").ThreadState & ThreadState.Suspended) != 0);
+        Thread stopped = Ui.Get<Thread>(form, "filterThread");
+        Assert.True((stopped.ThreadState & ThreadState.Suspended) != 0);
+        // Running again ends the paused run.
+        Ui.Run(form, 5);
+        Assert.True(stopped.Join(5000));
+        Assert.Equal(Ui.Get<Surface>(form, "perfect").surfaceArray, Output(form).surfaceArray);
         form.Close();
     }
 
@@ -230,11 +248,13 @@ public class JobTests {
         Ui.Get<CheckedListBox>(form, "chkListTools").SetItemChecked(0, true);
         Ui.Call(form, "PicOutputMouseDown", form, Ui.Mouse(2, 8));
         Ui.Call(form, "PicOutputMouseUp", form, Ui.Mouse(12, 8));
-        string hidden = Ui.TempFile(".png"), shown = Ui.TempFile(".png");
+        string hidden = Ui.TempFile(".bmp"), shown = Ui.TempFile(".bmp");
         Ui.Dialogs(() => Ui.Call(form, "ButExportImageClick", hide, EventArgs.Empty), hidden);
         Ui.Dialogs(() => Ui.Call(form, "ButExportImageClick", show, EventArgs.Empty), shown);
         Assert.Equal(Output(form).getBitmap().GetPixel(7, 8).ToArgb(), new Bitmap(hidden).GetPixel(7, 8).ToArgb());
         Assert.Equal(Color.Red.ToArgb(), new Bitmap(shown).GetPixel(7, 8).ToArgb());
+        // The dialog's first type, BMP, is the one written.
+        Assert.Equal("BM", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(hidden), 0, 2));
         form.Close();
     }
 
@@ -247,10 +267,11 @@ public class JobTests {
         Assert.Contains("no SDS data to save", Ui.Dialogs(() => Ui.Click(form, "ButExportSDSDataClick")).Single());
         Ui.Run(form, 5);
         string saved = Ui.TempFile(".sds");
-        Ui.Dialogs(() => Ui.Click(form, "ButExportSDSDataClick"), saved);
+        Ui.InCulture("de-DE", () => Ui.Dialogs(() => Ui.Click(form, "ButExportSDSDataClick"), saved));
         Assert.Equal("1.5 2 3 \n4 5 -6 \n", File.ReadAllText(saved));
+        double[,] data = Output(form).surfaceArray;
         Ui.LoadInput(form, saved);
-        Assert.Equal(Output(form).surfaceArray, Ui.Get<Surface>(form, "perfect").surfaceArray);
+        Assert.Equal(data, Ui.Get<Surface>(form, "perfect").surfaceArray);
         form.Close();
     }
 
@@ -275,6 +296,11 @@ public class JobTests {
         Ui.Call(form, "PicOutputPaint", form, new PaintEventArgs(Graphics.FromImage(painted), new Rectangle(0, 0, 8, 8)));
         Assert.Equal(Color.Red.ToArgb(), painted.GetPixel(1, 1).ToArgb());
         Assert.NotEqual(Color.Red.ToArgb(), Output(form).getBitmap().GetPixel(1, 1).ToArgb());
+        // A new run's output is the one measured.
+        Ui.Run(form, 3);
+        Ui.Call(form, "PicOutputMouseDown", form, Ui.Mouse(1, 1));
+        Ui.Call(form, "PicOutputMouseUp", form, Ui.Mouse(4, 5));
+        Assert.Contains("Start height: " + Output(form).surfaceArray[1, 1] + "\n", Ui.Get<Label>(form, "lblToolInfo").Text);
         form.Close();
     }
 }

@@ -85,9 +85,22 @@ static class Ui {
         Get<ComboBox>(form, "cmbFilterSelect").SelectedIndex = i;
         List<string> messages = Dialogs(() => Click(form, "butRunFilter_Click"));
         Thread thread = Get<Thread>(form, "filterThread");
-        if (thread != null)
-            thread.Join();
+        // The filter's thread changes the form through Invoke, so the form's messages are
+        // handled while it runs.
+        while (thread != null && thread.IsAlive)
+            Application.DoEvents();
         return messages;
+    }
+
+    /// <summary>Runs action with the given culture as the current one.</summary>
+    public static void InCulture(string name, Action action) {
+        System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(name);
+        try {
+            action();
+        } finally {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
     }
 
     public static string TempFile(string extension, string text = null) {

@@ -3,8 +3,8 @@ using System.Runtime.InteropServices;
  namespace WGLAV5 {
 
 	/// <summary>
-	/// Win32 functions called directly from user32 and kernel32; the security attribute skips the
-	/// per-call permission check.
+	/// Win32 functions called directly from user32, and the last error they leave; the security
+	/// attribute skips the per-call permission check.
 	/// </summary>
 	public class USER  {
 		 
@@ -24,8 +24,12 @@ using System.Runtime.InteropServices;
 		[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
 		public static extern System.IntPtr GetDC 			(System.IntPtr IntPtr_HWND);
 		//***********************************************************************
-		[DllImport ("kernel32", SetLastError = true)]
-		[System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-		public static extern uint GetLastError  ();
+		/// <summary>
+		/// The error that the last call above with SetLastError left, as the runtime saved it;
+		/// a call of its own to kernel32 would read it after the runtime may have changed it.
+		/// </summary>
+		public static uint GetLastError  () {
+			return (uint)Marshal.GetLastWin32Error();
+		}
 	}  // USER
 } // WGLAV5
