@@ -19,7 +19,7 @@ namespace Nano_Visualizer
         public bool has3DData()
         {
             // True only after generate3DDataFromSurfaceArray has run.
-            return (iFaceIndex == null) ? false : true;
+            return iFaceIndex != null;
         }
 
         private Bitmap surfaceBitmap = null;  //viewer window thinks bitmap contains a landscape
@@ -90,11 +90,11 @@ namespace Nano_Visualizer
                 for (x = 0; x < datasetWidth; ++x)
                 {
                     // Vertex  x, y = xy surface coordinate
-                    dVertex[gridcount, 0] = (double)x / (double)datasetWidth * 2.0 - 1.0;
+                    dVertex[gridcount, 0] = (double)x / datasetWidth * 2.0 - 1.0;
                     // x / width * 2 - 1 maps columns into [-1, 1 - 2/width). For width 4 that is
                     // -1, -0.5, 0, 0.5, so the last column never reaches +1. Rows map the same
                     // way.
-                    dVertex[gridcount, 1] = (double)y / (double)datasetHeight * 2.0 - 1.0;
+                    dVertex[gridcount, 1] = (double)y / datasetHeight * 2.0 - 1.0;
                     // Scaled height 0..1 becomes z in -1..1.
                     dVertex[gridcount, 2] = surfaceArrayScaled[x, y] * 2.0 - 1.0; // height = z
 
@@ -112,8 +112,8 @@ namespace Nano_Visualizer
                     dVertexColor[gridcount, 1] = surfaceArrayScaled[x, y] / 1.2;       //.g
                     dVertexColor[gridcount, 2] = 0.0;                                           //.b
                     // Vertex  x, y = xy surface coordinate
-                    dVertexFlat[3 * gridcount + 0] = (double)x / (double)datasetWidth * 2.0 - 1.0;
-                    dVertexFlat[3 * gridcount + 1] = (double)y / (double)datasetHeight * 2.0 - 1.0;
+                    dVertexFlat[3 * gridcount + 0] = (double)x / datasetWidth * 2.0 - 1.0;
+                    dVertexFlat[3 * gridcount + 1] = (double)y / datasetHeight * 2.0 - 1.0;
                     dVertexFlat[3 * gridcount + 2] = surfaceArrayScaled[x, y] * 2.0 - 1.0; // height = z
 
                     // Normal
@@ -219,10 +219,9 @@ namespace Nano_Visualizer
         /// <param name="filename"></param>
         private void loadFromFile(string filename)
         {
-            string trimchars = " \"";
             // Surrounding spaces and double quotes are stripped, so a pasted quoted path still
             // opens.
-            filename = filename.Trim(trimchars.ToCharArray());
+            filename = filename.Trim(' ', '"');
             string fileex = filename.ToLower();
             // Extensions are matched case-insensitively. Anything that is neither .sds nor .hdf is
             // handed to the Bitmap loader, including names from the "All files" filter.
@@ -421,7 +420,7 @@ namespace Nano_Visualizer
             int v;
 
             double N = this.datasetWidth; //again, N = datasetWidth = datasetHeight
-            double pi = 3.14159265358979323846264338327950288419716939937510;
+            double pi = Math.PI;
 
             for (y = 0; y < N; y++)
             {
@@ -582,7 +581,7 @@ namespace Nano_Visualizer
                     // Three-argument FromArgb is (red, green, blue) with alpha 255. Red 76 is
                     // about 0.3 * 255, the same as the 0.3 red in the vertex colours. Green peaks
                     // at 255 / 1.2 = 212.5, truncated to 212. Blue is always 0.
-                    Color c = Color.FromArgb(76, (int)((surfaceArrayScaled[x, y] * 255) / 1.2), (int)((0) / 1.2));
+                    Color c = Color.FromArgb(76, (int)((surfaceArrayScaled[x, y] * 255) / 1.2), 0);
                     surfaceBitmap.SetPixel(x, y, c);
                 }
             }
@@ -596,11 +595,11 @@ namespace Nano_Visualizer
         private void loadSurfaceFromImageFile(string inputfile)
         {
             /* inputfile contains a valid image file */
-            Bitmap i = new Bitmap(inputfile);
-            this.datasetWidth = i.Width;
-            this.datasetHeight = i.Height;
+            Bitmap bitmap = new Bitmap(inputfile);
+            this.datasetWidth = bitmap.Width;
+            this.datasetHeight = bitmap.Height;
 
-            this.surfaceBitmap = new Bitmap(i.Width, i.Height);
+            this.surfaceBitmap = new Bitmap(bitmap.Width, bitmap.Height);
             this.surfaceArray = new double[datasetWidth, datasetHeight];
             this.surfaceArrayScaled = new double[datasetWidth, datasetHeight]; //auto-scaled as needed
             this.surfaceFrequencyArray = new double[datasetWidth, datasetHeight];
@@ -613,16 +612,14 @@ namespace Nano_Visualizer
                 for (x = 0; x < datasetWidth; x++)
                 {
                     // get one pixel color
-                    Color c = i.GetPixel(x, y);
+                    Color c = bitmap.GetPixel(x, y);
                     // Height is the mean of the three channels, 0..255. A pixel (30, 60, 90) gives
                     // 60. Alpha is ignored.
-                    double d = c.R + c.G + c.B;
-                    double d3 = d / 3;
-                    this.surfaceArray[x, y] = (double)d3;
+                    this.surfaceArray[x, y] = (c.R + c.G + c.B) / 3.0;
                 }
             }
             // Releases the file and the bitmap's memory.
-            i.Dispose();
+            bitmap.Dispose();
         }
 
         /// <summary>
@@ -672,10 +669,9 @@ namespace Nano_Visualizer
                     for (ptr = 0; ptr < sarr.Length; ptr++)
                     {
                         // The file's numbers use a point for decimals, whatever the user's locale.
-                        double d = Convert.ToDouble(sarr[ptr], CultureInfo.InvariantCulture);
                         // Columns of the file become x and lines become y, matching the [x, y] layout
                         // used for images.
-                        this.surfaceArray[ptr, line_counter] = (double)d;
+                        this.surfaceArray[ptr, line_counter] = Convert.ToDouble(sarr[ptr], CultureInfo.InvariantCulture);
                     }
                     line_counter++;
                 }
