@@ -15,12 +15,11 @@ namespace Nano_Visualizer {
                     pixel = input.getBitmap().GetPixel(x, y);
                     // Each 2x2 block maps to one target pixel, so the last pixel written wins,
                     // e.g. source (3,5) lands on (1,2).
-                    newBitmap.SetPixel((int)(x/2),(int)(y/2), System.Drawing.Color.FromArgb(pixel.R, pixel.G, pixel.B));
+                    newBitmap.SetPixel(x/2,y/2, System.Drawing.Color.FromArgb(pixel.R, pixel.G, pixel.B));
                 }
             }
 
-            Surface output = new Surface(newBitmap);
-            return output;
+            return new Surface(newBitmap);
         }
     }
 }

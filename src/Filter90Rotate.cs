@@ -10,8 +10,7 @@ namespace Nano_Visualizer {
             // Width and height swap after this rotation.
             newBitmap.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
 
-            Surface output = new Surface(newBitmap);
-            return output;
+            return new Surface(newBitmap);
         }
     }
 }

@@ -20,8 +20,7 @@ namespace Nano_Visualizer {
                 }
             }
 
-            Surface output = new Surface(newBitmap);
-            return output;
+            return new Surface(newBitmap);
         }
     }
 }

@@ -48,8 +48,8 @@ namespace Nano_Visualizer {
 
             // Half the tip size, so each result sits at the centre of its window, e.g. a 9-wide
             // tip places window x=0 at column 4.
-            int xItteratorStarter = (int)(tip.width() / 2);
-            int yItteratorStarter = (int)(tip.height() / 2);
+            int xItteratorStarter = tip.width() / 2;
+            int yItteratorStarter = tip.height() / 2;
 
             // Loops use a strict bound, so windows run from 0 to size minus tip size minus one; if
             // the tip is no smaller than the image, no cell is computed and Maximum is 0.

@@ -81,8 +81,8 @@ namespace Nano_Visualizer {
             Surface output=new Surface(perfect.width(),perfect.height());
 
             // Half the tip size centres each force value on its window, as in the DCT filter.
-            int arrayOffsetX=(int)(tip.width()/2);
-            int arrayOffsetY=(int)(tip.height()/2);
+            int arrayOffsetX=tip.width()/2;
+            int arrayOffsetY=tip.height()/2;
 
             // A tip taller than the image leaves no windows, and Maximum is 0.
             changeProgressBar(delegate { progressBar.Maximum=System.Math.Max(0,perfect.height()-tip.height()); });

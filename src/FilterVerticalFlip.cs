@@ -11,8 +11,7 @@ namespace Nano_Visualizer {
             // FlipY mirrors top to bottom on a copy; the input bitmap is not changed.
             newBitmap.RotateFlip(System.Drawing.RotateFlipType.RotateNoneFlipY);
 
-            Surface output = new Surface(newBitmap);
-            return output;
+            return new Surface(newBitmap);
         }
     }
 }
