@@ -433,13 +433,12 @@ namespace Nano_Visualizer
 			});
 
 			// Apply the filter.
-			Surface newSurface = new Surface();
 			this.Invoke((MethodInvoker)delegate { progressBar1.Value = 0; });
 			// The filter receives the form's progress bar and advances it itself during apply.
 			filter.progressBar = progressBar1;
 			// The loaded surface is only read here; the result is a new Surface that replaces the
 			// previous output.
-			newSurface = filter.apply(perfect);
+			Surface newSurface = filter.apply(perfect);
 
 			this.Invoke((MethodInvoker)delegate {
 				// Output on screen.
