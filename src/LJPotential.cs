@@ -89,12 +89,12 @@ namespace Nano_Visualizer
 			if (wellDepthUnitStr.StartsWith("kcal/mol"))
 			{
 				//convert the well depth from kcals to joules
-				double WDInkcals		= wellDepth * kcalTOjoules;
+				double wellDepthInJoules	= wellDepth * kcalTOjoules;
 				double avogadroConstant = 6.02e23;
 				double numberOfAtoms	= Math.Pow(realWorldSampleWidth / atomWidth, 2);
 				double tipWithLayers	= numberOfAtoms * atomLayersIncluded;
 				double numberOfInteractions	= tipWithLayers / avogadroConstant;
-				epsillon = WDInkcals * numberOfInteractions;
+				epsillon = wellDepthInJoules * numberOfInteractions;
 			}
 
 			setSampleAndTip_RecalcValues(sample, tip);
