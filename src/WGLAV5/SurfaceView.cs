@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using Nano_Visualizer;
 
 namespace WGLAV5 {
@@ -99,12 +100,11 @@ namespace WGLAV5 {
 		}
 
 		public void OnKeyDown(int keyValue) {
-			// Left, up, right and down arrow keys.
 			switch (keyValue) {
-				case 37: zAxisRot -= 5; break;
-				case 38: xAxisRot -= 5; break;
-				case 39: zAxisRot += 5; break;
-				case 40: xAxisRot += 5; break;
+				case (int)Keys.Left: zAxisRot -= 5; break;
+				case (int)Keys.Up: xAxisRot -= 5; break;
+				case (int)Keys.Right: zAxisRot += 5; break;
+				case (int)Keys.Down: xAxisRot += 5; break;
 			}
 		}
 	}
