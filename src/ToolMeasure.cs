@@ -72,7 +72,7 @@ namespace Nano_Visualizer {
         }
 
         public override void applyGraphic3D(Surface surface3D) {
-            if (!hasLine || surface3D.surfaceArrayScaled == null)
+            if (!hasLine || !surface3D.has3DData())
                 return;
             GL.glColor3d(lineColor.R / 255.0, lineColor.G / 255.0, lineColor.B / 255.0);
             GL.glLineWidth(2);
@@ -83,12 +83,13 @@ namespace Nano_Visualizer {
         }
 
         /// <summary>
-        /// The point as a vertex of Surface.generate3DDataFromSurfaceArray, kept on the surface.
+        /// The surface's own vertex at the point, kept on the surface.
         /// </summary>
         private void vertex3D(Surface s, Point p) {
             int x = Math.Max(0, Math.Min(p.X, s.width() - 1));
             int y = Math.Max(0, Math.Min(p.Y, s.height() - 1));
-            GL.glVertex3d((double)x / s.width() * 2.0 - 1.0, (double)y / s.height() * 2.0 - 1.0, s.surfaceArrayScaled[x, y] * 2.0 - 1.0);
+            int vertex = y * s.width() + x;
+            GL.glVertex3d(s.dVertex[vertex, 0], s.dVertex[vertex, 1], s.dVertex[vertex, 2]);
         }
 
         public override void showProperties() {
