@@ -113,6 +113,7 @@ namespace Nano_Visualizer {
 			isMouseDown = false;
 		}
 		void FormOpenGLLoad(object sender, System.EventArgs e) {
+			MnuResetViewClick(sender, e);
 			// A continuous redraw loop capped near 100 frames per second.
 			System.Windows.Forms.Timer redraw = new System.Windows.Forms.Timer();
 			redraw.Interval = 10;

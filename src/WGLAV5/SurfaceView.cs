@@ -13,10 +13,10 @@ namespace WGLAV5 {
 		public Surface surface;
 		public TManager tManager;
 
-		// The same angles as FormOpenGL's Reset View.
-		public double xAxisRot = -50;
-		public double yAxisRot = 0;
-		public double zAxisRot = 45;
+		// FormOpenGL starts them at its Reset View.
+		public double xAxisRot;
+		public double yAxisRot;
+		public double zAxisRot;
 		public bool autoRotate = false;
 
 		private IntPtr hDC = IntPtr.Zero;
